@@ -1,0 +1,6 @@
+namespace CyroTo.Model
+{
+    public class CouponInfoModel
+    {
+    }
+}

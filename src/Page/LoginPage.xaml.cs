@@ -1,0 +1,122 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Interop;
+using CyroTo.Model;
+using CyroTo.Util;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System.Net.NetworkInformation;
+using System.Windows.Threading;
+
+namespace CyroTo.Page
+{
+    /// <summary>
+    /// LoginPage.xaml에 대한 상호 작용 논리
+    /// </summary>
+    public partial class LoginPage : System.Windows.Controls.Page
+    {
+        private string token = "";
+
+        System.Windows.Threading.DispatcherTimer timer = new System.Windows.Threading.DispatcherTimer();
+
+        private string mUserId = "";
+        private string mPw = "";
+        private string autologin = "";
+        public LoginPage()
+        {
+            InitializeComponent();
+
+            version.Content = (Application.Current.MainWindow as MainWindow).strVersion;
+
+
+            mUserId = AppConfiguration.GetAppConfig("userid");
+            mPw = AppConfiguration.GetAppConfig("userpw");
+            autologin = AppConfiguration.GetAppConfig("autologin");
+
+            if (mUserId.Length > 0)
+            {
+                tbId.Text = mUserId;
+                tbPw.Password = mPw;
+            }
+            if (autologin.Equals("true"))
+            {
+                timer.Interval = TimeSpan.FromMilliseconds(1);
+                timer.Tick += timer_Tick;
+                timer.Start();
+            }
+
+        }
+
+        private void timer_Tick(object sender, EventArgs e)
+        {
+            timer.Stop();
+
+            LoginAction();
+        }
+
+        private void tbPw_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Return)
+            {
+                LoginAction();
+            }
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            LoginAction();
+        }
+
+        private void LoginAction()
+        {
+
+            User user = new User();
+
+            user.userId = tbId.Text.ToString();
+            user.password = tbPw.Password.ToString();
+
+            JObject auth = RestApi.GetAuth(user);
+
+            if (auth == null)
+            {
+                MessageBox.Show("서버를 확인해 주세요.");
+                return;
+            }
+
+            if (auth["token"] == null)
+            {
+                MessageBox.Show("서버를 확인해 주세요.");
+                return;
+            }
+
+            token = auth["token"].ToString();
+            (Application.Current.MainWindow as MainWindow).mToken = auth["token"].ToString();
+
+            if (string.IsNullOrEmpty(token))
+            {
+                MessageBox.Show("로그인 정보를 다시 확인해 주세요.");
+                AppConfiguration.SetAppConfig("autologin", "false");
+                return;
+            }
+
+
+            //로그인성공시 사용자 토큰 얻어오기
+            JObject userRes = RestApi.GetAgentUserInfo(token);
+
+            AppConfiguration.SetAppConfig("userid", user.userId);
+            AppConfiguration.SetAppConfig("userpw", user.password);
+
+            AppConfiguration.SetAppConfig("shopCd", userRes["shopCd"].ToString());
+            AppConfiguration.SetAppConfig("shopName", userRes["shopName"].ToString());
+            AppConfiguration.SetAppConfig("usertoken", userRes["userToken"].ToString());
+
+            (Application.Current.MainWindow as MainWindow).goPage(2);
+            (Application.Current.MainWindow as MainWindow).SetSmallMode();
+
+            AppConfiguration.SetAppConfig("autologin", "true");
+        }
+
+    }
+}
