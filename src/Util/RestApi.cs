@@ -13,7 +13,7 @@ namespace CyroTo.Util
     /// </summary>
     class RestApi
     {
-        private static string SERVERADDR = "https://pos-api.example";
+        private static string SERVERADDR = AppConfiguration.GetAppConfig("serveraddr");
         /// <summary>
         /// 토큰받기
         /// </summary>
