@@ -12,23 +12,18 @@ namespace CyroTo.Tests
     [Collection("PosApi")]
     public class MemberJobsTest
     {
+        private readonly PosApiFixture api;
         private readonly string token;
 
         public MemberJobsTest(PosApiFixture api)
         {
+            this.api = api;
             token = api.SignIn();
         }
 
         private JObject AddMember(string hp)
         {
-            // MemberRegPage.btnAddMember_Click
-            return RestApi.AddTMember(new JObject
-            {
-                ["hp"] = hp,
-                ["token"] = token,
-                ["joinType"] = "PC",
-                ["shop_cd"] = AppConfiguration.GetAppConfig("shopCd")
-            });
+            return api.AddMember(token, hp);
         }
 
         private JArray Search(string digits)
@@ -92,12 +87,20 @@ namespace CyroTo.Tests
         public void CustomerListHoldsTheShopsMembersWithTotals()
         {
             AddMember("01050004004");
+            api.SaveStamps(token, "01050004004", 12, "O-list-1");
+            api.SaveStamps(token, "01050004004", 3, "O-list-2");
+            api.SaveStamps(token, "01050004004", 10, "O-list-3");
+            RestApi.StampSaveCancel(token, new StampSaveCancelReq { order_no = "O-list-2", conf_no = "" });
+            JArray coupons = (JArray)api.Detail(token, "01050004004")["couponLists"];
+            RestApi.CouponUse(token, new StampSaveReq { hp = "01050004004", barcode_no = coupons[0]["cpN_NO"].ToString() });
+
             // MainPage1.Worker_DoWork
             var dataItems = (JArray)RestApi.GetAgentCustomerInfos(new JObject { ["token"] = token })["memberInfos"];
             var item = dataItems.Single(i => i["cell"].ToString() == "01050004004");
             Assert.Equal("", item["mbrNm"].ToString());
-            Assert.Equal(0, int.Parse(item["totReqStp"].ToString()));
-            Assert.Equal(0, int.Parse(item["totCpnIf"].ToString()) + int.Parse(item["totCpnUf"].ToString()));
+            Assert.Equal(22, int.Parse(item["totReqStp"].ToString()));
+            Assert.Equal(1, int.Parse(item["totCpnIf"].ToString()));
+            Assert.Equal(1, int.Parse(item["totCpnUf"].ToString()));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -6,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using CyroTo.Model;
 using CyroTo.Util;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 // Every test shares the program's one settings file.
@@ -50,6 +52,47 @@ namespace CyroTo.Tests
         public string SignIn()
         {
             return RestApi.GetAuth(new User { userId = "demo", password = "demo1234" })["token"].ToString();
+        }
+
+        /// <summary>
+        /// Signs a member up, as MemberRegPage does.
+        /// </summary>
+        public JObject AddMember(string token, string hp)
+        {
+            return RestApi.AddTMember(new JObject
+            {
+                ["hp"] = hp,
+                ["token"] = token,
+                ["joinType"] = "PC",
+                ["shop_cd"] = AppConfiguration.GetAppConfig("shopCd")
+            });
+        }
+
+        /// <summary>
+        /// Saves stamps with the request UCStampDialog01 builds, under the given order number.
+        /// </summary>
+        public JObject SaveStamps(string token, string hp, int count, string orderNo)
+        {
+            StampSaveReq req = new StampSaveReq();
+            req.brand_id = "00000002";
+            req.branch_id = AppConfiguration.GetAppConfig("shopCd");
+            req.pos_no = "0001";
+            req.order_no = orderNo;
+            req.conf_no = "";
+            req.barcode_no = "";
+            req.hp = hp;
+            req.total_product_cnt = count.ToString();
+            req.total_price = "0";
+            req.goods = new List<CartGood> { new CartGood { code = "99990001", name = "스탬프적립상품", price = 0, count = count, totalprice = 0 } };
+            return RestApi.StampSave(token, req);
+        }
+
+        /// <summary>
+        /// The member's details, as MemberViewPage.GetMemberInfo asks for them.
+        /// </summary>
+        public JObject Detail(string token, string hp)
+        {
+            return RestApi.MemberDetailInfo(new JObject { ["hp"] = hp, ["token"] = token, ["mbrsn"] = 1 });
         }
     }
 
