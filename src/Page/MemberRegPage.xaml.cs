@@ -38,7 +38,7 @@ namespace CyroTo.Page
             {
                 string token = ((MainWindow)Application.Current.MainWindow).mToken;
                 // 신규 고객 생성
-                string shop_cd = AppConfiguration.GetAppConfig("SHOP_CD");
+                string shop_cd = AppConfiguration.GetAppConfig("shopCd");
                 var jString = RestApi.AddTMember(new JObject
                 {
                     ["hp"] = number.Replace("-", ""),
@@ -137,6 +137,7 @@ namespace CyroTo.Page
                     mi.Name = jArrayObject[0]["cell"].ToString().Substring(jArrayObject[0]["cell"].ToString().Length - 4, 4);
                     mi.Cell = jArrayObject[0]["cell"].ToString();
                     mi.MbrSn = long.Parse(jArrayObject[0]["mbrSn"].ToString());
+                    mi.Memo = jArrayObject[0]["memo"].ToString();
                     ((MainWindow)Application.Current.MainWindow).mi = mi;
                     ((MainWindow)Application.Current.MainWindow).goPage(120);
                 }

@@ -333,8 +333,8 @@ namespace CyroTo.Page
                 string answer = ci.Answer;
 
                 string accessToken = (Application.Current.MainWindow as MainWindow).mToken;
-                string user_id = AppConfiguration.GetAppConfig("USER_ID");
-                string shop_cd = AppConfiguration.GetAppConfig("SHOP_CD");
+                string user_id = AppConfiguration.GetAppConfig("userid");
+                string shop_cd = AppConfiguration.GetAppConfig("shopCd");
 
                 mMemberInfo.Memo = answer;
 

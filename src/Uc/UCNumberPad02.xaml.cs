@@ -28,7 +28,6 @@ namespace CyroTo.Uc
             this.InitializeComponent();
 
             this.DataContext = this;
-            // Set here but not read by the input handlers, which use their own fixed limits.
             this.MaxLength = 4;
         }
 
@@ -51,8 +50,7 @@ namespace CyroTo.Uc
 
         private void num00_Click(object sender, RoutedEventArgs e)
         {
-            // Allows up to five digits, one more than MaxLength.
-            if (sb.Length < 5)
+            if (sb.Length < MaxLength)
             {
                 sb.Append(((Button)sender).Content.ToString());
                 funcSetPhoneNumber();

@@ -74,11 +74,16 @@ namespace CyroTo.Uc
             this.Message2 = msg2;
         }
         /// <summary>
-        /// Only makes the image visible; the code argument is not used and no image source is set
-        /// here.
+        /// Draws the code (the coupon number) as a barcode into the image and shows it.
         /// </summary>
         public void setBarcode(string code)
         {
+            var writer = new ZXing.Presentation.BarcodeWriter
+            {
+                Format = ZXing.BarcodeFormat.CODE_128,
+                Options = new ZXing.Common.EncodingOptions { Width = 300, Height = 80 }
+            };
+            barcode.Source = writer.Write(code);
             barcode.Visibility = Visibility.Visible;
         }
 

@@ -82,9 +82,7 @@ namespace CyroTo.Uc
             if (res["resultCd"].ToString().Equals("0000"))
             {
                 mStampCount = 1;
-                // Label is reset to the bare number without the "개" suffix, unlike the minus and
-                // plus handlers.
-                lbStampCnt.Content = string.Format("{0}", mStampCount);
+                lbStampCnt.Content = string.Format("{0}개", mStampCount);
                 MessageBox.Show("적립이 완료되었습니다.");
             }
             else
@@ -95,13 +93,10 @@ namespace CyroTo.Uc
             ((MainWindow)Application.Current.MainWindow).SetSmallMode();
         }
 
-        /// <summary>
-        /// Resets the count but not the label, so the label can show the old value until minus or
-        /// plus is pressed.
-        /// </summary>
         private void btnNo_Click(object sender, RoutedEventArgs e)
         {
             mStampCount = 1;
+            lbStampCnt.Content = string.Format("{0}개", mStampCount);
             this.Visibility = Visibility.Collapsed;
         }
     }
