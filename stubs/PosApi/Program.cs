@@ -35,13 +35,14 @@ app.MapPost("/api/Auth/GetToken", (User user) =>
 var api = app.MapGroup("/api").AddEndpointFilter(async (context, next) =>
 {
     var authorization = context.HttpContext.Request.Headers.Authorization.ToString();
-    if (!authorization.StartsWith("Bearer ") || !sessions.TryGetValue(authorization["Bearer ".Length..], out var account))
-        return Results.Unauthorized();
-    context.HttpContext.Items["account"] = account;
+    var token = authorization.StartsWith("Bearer ") ? authorization["Bearer ".Length..] : "";
+    if (!sessions.ContainsKey(token)) return Results.Unauthorized();
+    context.HttpContext.Items["token"] = token;
     return await next(context);
 });
 
-Account AccountOf(HttpContext http) => (Account)http.Items["account"]!;
+string TokenOf(HttpContext http) => (string)http.Items["token"]!;
+Account AccountOf(HttpContext http) => sessions[TokenOf(http)];
 IEnumerable<Member> MembersOf(HttpContext http) => members.Where(m => m.ShopCd == AccountOf(http).ShopCd);
 Member? MemberOf(HttpContext http, string hp) => MembersOf(http).FirstOrDefault(m => m.Cell == hp);
 IEnumerable<Coupon> CouponsOf(HttpContext http) => MembersOf(http).SelectMany(m => m.Coupons);
@@ -50,8 +51,7 @@ string Now() => DateTime.Now.ToString("yyyyMMddHHmmss");
 api.MapGet("/Agent/GetAgentUserInfo", (HttpContext http) =>
 {
     var account = AccountOf(http);
-    var token = http.Request.Headers.Authorization.ToString()["Bearer ".Length..];
-    return new { account.ShopCd, account.ShopName, UserToken = token };
+    return new { account.ShopCd, account.ShopName, UserToken = TokenOf(http) };
 });
 
 api.MapPost("/Member/AddTempMember", (HttpContext http, MemberReq req) =>
