@@ -8,6 +8,8 @@ using CyroTo.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.NetworkInformation;
+using System.Security.Cryptography;
+using System.Text;
 using System.Windows.Threading;
 
 namespace CyroTo.Page
@@ -33,6 +35,13 @@ namespace CyroTo.Page
 
             mUserId = AppConfiguration.GetAppConfig("userid");
             mPw = AppConfiguration.GetAppConfig("userpw");
+            // 비밀번호는 이 PC의 사용자 계정으로 암호화되어 저장된다; 풀리지 않는 값은 암호화 전에 저장된 그대로 쓴다.
+            try
+            {
+                if (mPw.Length > 0) mPw = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(mPw), null, DataProtectionScope.CurrentUser));
+            }
+            catch (FormatException) { }
+            catch (CryptographicException) { }
             autologin = AppConfiguration.GetAppConfig("autologin");
 
             if (mUserId.Length > 0)
@@ -105,8 +114,14 @@ namespace CyroTo.Page
             //로그인성공시 사용자 토큰 얻어오기
             JObject userRes = RestApi.GetAgentUserInfo(token);
 
+            if (userRes == null || userRes["shopCd"] == null)
+            {
+                MessageBox.Show("서버를 확인해 주세요.");
+                return;
+            }
+
             AppConfiguration.SetAppConfig("userid", user.userId);
-            AppConfiguration.SetAppConfig("userpw", user.password);
+            AppConfiguration.SetAppConfig("userpw", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(user.password), null, DataProtectionScope.CurrentUser)));
 
             AppConfiguration.SetAppConfig("shopCd", userRes["shopCd"].ToString());
             AppConfiguration.SetAppConfig("shopName", userRes["shopName"].ToString());
