@@ -98,60 +98,68 @@ namespace CyroTo.Page
 
             // 엑셀 객체 생성
             var excelApp = new Microsoft.Office.Interop.Excel.Application();
-            excelApp.Workbooks.Add();
-            var excelSheet = (Microsoft.Office.Interop.Excel._Worksheet)excelApp.ActiveSheet;
-
-            // 컬럼 설정
-            string[] headers = { "번호", "대리점명", "고객명", "전화번호", "총발행스탬프수", "현재스탬프수", "총발행쿠폰수", "사용가능쿠폰수", "사용한쿠폰수" };
-            for (int i = 0; i < headers.Length; i++)
+            try
             {
-                excelSheet.Cells[1, i + 1] = headers[i];
-                // Column width is twice the header length, e.g. "전화번호" (4 chars) gives width 8.
-                excelSheet.Columns[i + 1].ColumnWidth = headers[i].Length * 2;
+                excelApp.Workbooks.Add();
+                var excelSheet = (Microsoft.Office.Interop.Excel._Worksheet)excelApp.ActiveSheet;
+
+                // 컬럼 설정
+                string[] headers = { "번호", "대리점명", "고객명", "전화번호", "총발행스탬프수", "현재스탬프수", "총발행쿠폰수", "사용가능쿠폰수", "사용한쿠폰수" };
+                for (int i = 0; i < headers.Length; i++)
+                {
+                    excelSheet.Cells[1, i + 1] = headers[i];
+                    // Column width is twice the header length, e.g. "전화번호" (4 chars) gives width 8.
+                    excelSheet.Columns[i + 1].ColumnWidth = headers[i].Length * 2;
+                }
+
+                // 데이터 시작 줄 설정
+                int row = 2;
+                string shopNameText = string.Empty;
+                // The TextBlock belongs to the UI thread, so its text is read through
+                // Dispatcher.Invoke before the loop.
+                this.Dispatcher.Invoke(() => shopNameText = this.shopName.Text.ToString());
+
+                foreach (var item in dataItems)
+                {
+                    // The row number starts at 1 because data starts on sheet row 2.
+                    excelSheet.Cells[row, "A"] = row - 1;
+                    excelSheet.Cells[row, "B"] = shopNameText;
+                    excelSheet.Cells[row, "C"] = item["mbrNm"];
+                    excelSheet.Cells[row, "D"] = FormatPhoneNumber(item["cell"].ToString());
+                    excelSheet.Cells[row, "E"] = item["totReqStp"];
+                    // Current stamps are the total stamps mod 10, e.g. 23 total gives 3; the fields
+                    // must parse as integers or the worker fails.
+                    excelSheet.Cells[row, "F"] = int.Parse(item["totReqStp"].ToString()) % 10;
+                    // Total coupons issued = usable + used, e.g. 2 + 5 gives 7.
+                    excelSheet.Cells[row, "G"] = int.Parse(item["totCpnIf"].ToString()) + int.Parse(item["totCpnUf"].ToString());
+                    excelSheet.Cells[row, "H"] = item["totCpnIf"];
+                    excelSheet.Cells[row, "I"] = item["totCpnUf"];
+                    row++;
+                }
+
+                string localtime = DateTime.Now.ToString("yyyyMMddHHmmss");
+                // 엑셀 파일 저장
+                string savePath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) +
+                                  "\\" + shopname + "_" + localtime + "_고객현황" + ".xlsx";
+                excelSheet.SaveAs(savePath);
+
+                // 작업 완료 메시지 전달
+                e.Result = $"엑셀 파일이 저장되었습니다: {savePath}";
             }
-
-            // 데이터 시작 줄 설정
-            int row = 2;
-            string shopNameText = string.Empty;
-            // The TextBlock belongs to the UI thread, so its text is read through
-            // Dispatcher.Invoke before the loop.
-            this.Dispatcher.Invoke(() => shopNameText = this.shopName.Text.ToString());
-
-            foreach (var item in dataItems)
+            finally
             {
-                // The row number starts at 1 because data starts on sheet row 2.
-                excelSheet.Cells[row, "A"] = row - 1;
-                excelSheet.Cells[row, "B"] = shopNameText;
-                excelSheet.Cells[row, "C"] = item["mbrNm"];
-                excelSheet.Cells[row, "D"] = FormatPhoneNumber(item["cell"].ToString());
-                excelSheet.Cells[row, "E"] = item["totReqStp"];
-                // Current stamps are the total stamps mod 10, e.g. 23 total gives 3; the fields
-                // must parse as integers or the worker fails.
-                excelSheet.Cells[row, "F"] = int.Parse(item["totReqStp"].ToString()) % 10;
-                // Total coupons issued = usable + used, e.g. 2 + 5 gives 7.
-                excelSheet.Cells[row, "G"] = int.Parse(item["totCpnIf"].ToString()) + int.Parse(item["totCpnUf"].ToString());
-                excelSheet.Cells[row, "H"] = item["totCpnIf"];
-                excelSheet.Cells[row, "I"] = item["totCpnUf"];
-                row++;
+                // Quits Excel after saving, or after a failure, so the automation instance does not
+                // stay running.
+                excelApp.Quit();
             }
-
-            string localtime = DateTime.Now.ToString("yyyyMMddHHmmss");
-            // 엑셀 파일 저장
-            string savePath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) +
-                              "\\" + shopname + "_" + localtime + "_고객현황" + ".xlsx";
-            excelSheet.SaveAs(savePath);
-            // Quits Excel after saving so the automation instance does not stay running.
-            excelApp.Quit();
-
-            // 작업 완료 메시지 전달
-            e.Result = $"엑셀 파일이 저장되었습니다: {savePath}";
 
         }
 
         private void Worker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            // Every DoWork path sets Result to a message string, which is shown on the UI thread.
-            MessageBox.Show(e.Result.ToString());
+            // Every DoWork path that ends sets Result to a message string; a failed run leaves its
+            // exception in Error instead. Either is shown on the UI thread.
+            MessageBox.Show(e.Error != null ? e.Error.Message : e.Result.ToString());
         }
 
 
