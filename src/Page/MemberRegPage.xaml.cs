@@ -46,7 +46,12 @@ namespace CyroTo.Page
                     ["joinType"] = "PC",
                     ["shop_cd"] = shop_cd
                 });
-                
+                if (jString == null)
+                {
+                    MessageBox.Show("서버를 확인해 주세요.");
+                    return;
+                }
+
                 // 메시지 표시
                 timer.Interval = TimeSpan.FromSeconds(1);
                 // Removing the handler before adding it keeps exactly one subscription across
@@ -89,7 +94,7 @@ namespace CyroTo.Page
                     {
                         ["hp"] = numpad.tbNumber.Text.ToString().Replace("-",""),
                         ["token"] = token
-                    })["memberInfos"];
+                    })?["memberInfos"];
 
                     // The number pad is cleared only after the phone number has been read for the
                     // search.
@@ -97,7 +102,7 @@ namespace CyroTo.Page
                     numpad.addOIO();
                     // Opens page 120 only when the search returns exactly one member; otherwise
                     // stays on this page.
-                    if (jArrayObject.Count == 1)
+                    if (jArrayObject?.Count == 1)
                     {
                         MemberInfo mi = new MemberInfo();
                         // The name is set to the last 4 digits of the phone number, e.g.
@@ -127,11 +132,11 @@ namespace CyroTo.Page
                 {
                     ["hp"] = numpad.tbNumber.Text.ToString().Replace("-", ""),
                     ["token"] = token
-                })["memberInfos"];
+                })?["memberInfos"];
 
                 numpad.setClear();
                 numpad.addOIO();
-                if (jArrayObject.Count == 1)
+                if (jArrayObject?.Count == 1)
                 {
                     MemberInfo mi = new MemberInfo();
                     mi.Name = jArrayObject[0]["cell"].ToString().Substring(jArrayObject[0]["cell"].ToString().Length - 4, 4);

@@ -55,6 +55,11 @@ namespace CyroTo.Page
                 ["hp"] = tel.Replace("-", ""),
                 ["token"] = accessToken
             });
+            if (mr == null)
+            {
+                lbInfo.Content = "서버를 확인해 주세요.";
+                return;
+            }
 
             JArray jarray = (JArray)mr["memberInfos"];
             if (jarray.Count == 0)

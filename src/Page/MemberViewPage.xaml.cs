@@ -51,7 +51,11 @@ namespace CyroTo.Page
                 ["token"] = accessToken,
                 ["mbrsn"] = mi.MbrSn
             });
-
+            if (mdi == null)
+            {
+                MessageBox.Show("서버를 확인해 주세요.");
+                return;
+            }
 
             lbStampCnt.Content = $"{mdi["stampCount"].ToString()}개";
             lbCouponCnt.Content = $"{mdi["couponCount"].ToString()}개";
@@ -256,6 +260,11 @@ namespace CyroTo.Page
             string accessToken = (Application.Current.MainWindow as MainWindow).mToken;
 
             JObject r = RestApi.CouponUse(accessToken, ssd);
+            if (r == null)
+            {
+                MessageBox.Show("서버를 확인해 주세요.");
+                return;
+            }
 
             if (r["resultCd"].ToString().Equals("0000"))
             {
@@ -281,6 +290,11 @@ namespace CyroTo.Page
             string accessToken = (Application.Current.MainWindow as MainWindow).mToken;
 
             JObject r = RestApi.CouponUseCancel(accessToken, sscr);
+            if (r == null)
+            {
+                MessageBox.Show("서버를 확인해 주세요.");
+                return;
+            }
 
             if (r["resultCd"].ToString().Equals("0000"))
             {
@@ -306,6 +320,11 @@ namespace CyroTo.Page
             string accessToken = (Application.Current.MainWindow as MainWindow).mToken;
 
             JObject r = RestApi.StampSaveCancel(accessToken, sscr);
+            if (r == null)
+            {
+                MessageBox.Show("서버를 확인해 주세요.");
+                return;
+            }
 
             if (r["resultCd"].ToString().Equals("0000"))
             {
@@ -336,8 +355,6 @@ namespace CyroTo.Page
                 string user_id = AppConfiguration.GetAppConfig("userid");
                 string shop_cd = AppConfiguration.GetAppConfig("shopCd");
 
-                mMemberInfo.Memo = answer;
-
                 JObject jarray = RestApi.UpdateMemberMemo(new JObject
                 {
                     ["hp"] = mMemberInfo.Cell,
@@ -350,6 +367,7 @@ namespace CyroTo.Page
                 {
                     if (jarray["resultCd"].ToString().Equals("0000"))
                     {
+                        mMemberInfo.Memo = answer;
                         lbMemo.Content = answer;
                     }
                 }

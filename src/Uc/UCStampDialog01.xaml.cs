@@ -77,6 +77,11 @@ namespace CyroTo.Uc
             req.goods = goods;
 
             JObject res = RestApi.StampSave(((MainWindow)Application.Current.MainWindow).mToken, req);
+            if (res == null)
+            {
+                MessageBox.Show("서버를 확인해 주세요.");
+                return;
+            }
             // "0000" is the success code; any other code is shown together with the server
             // message.
             if (res["resultCd"].ToString().Equals("0000"))
