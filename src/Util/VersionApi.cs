@@ -15,7 +15,7 @@ namespace CyroTo.Util
         /// <summary>
         /// 버전 체크하기
         /// </summary>
-        public static JObject checkUpdateVersion(string userid1, string versionname, string macaddr)
+        public static JObject checkUpdateVersion(string userid, string versionname, string macaddr)
         {
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             try
@@ -26,7 +26,7 @@ namespace CyroTo.Util
                 // The model identifier is fixed here, while the user and machine values come from
                 // the caller.
                 request.AddParameter("modeluuid", "YOUR_MODEL_UUID");
-                request.AddParameter("userid", userid1);
+                request.AddParameter("userid", userid);
                 // userid1, userid2 and pbid are added with null values.
                 request.AddParameter("userid1", null);
                 request.AddParameter("userid2", null);
