@@ -99,7 +99,7 @@ namespace CyroTo.Page
                     // The number pad is cleared only after the phone number has been read for the
                     // search.
                     numpad.setClear();
-                    numpad.addOIO();
+                    numpad.add010();
                     // Opens page 120 only when the search returns exactly one member; otherwise
                     // stays on this page.
                     if (jArrayObject?.Count == 1)
@@ -135,7 +135,7 @@ namespace CyroTo.Page
                 })?["memberInfos"];
 
                 numpad.setClear();
-                numpad.addOIO();
+                numpad.add010();
                 if (jArrayObject?.Count == 1)
                 {
                     MemberInfo mi = new MemberInfo();

@@ -31,14 +31,14 @@ namespace CyroTo.Uc
         }
 
         /// <summary>
-        /// Leaves the buffer empty, without the "010" prefix; call addOIO to put it back.
+        /// Leaves the buffer empty, without the "010" prefix; call add010 to put it back.
         /// </summary>
         public void setClear()
         {
             sb.Clear();
             tbNumber.Clear();
         }
-        public void addOIO()
+        public void add010()
         {
             sb.Append("010");
             funcSetPhoneNumber();
