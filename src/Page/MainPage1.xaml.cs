@@ -76,11 +76,11 @@ namespace CyroTo.Page
         private void Worker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e, string token)
         {
             
-            var jArrayObject = RestApi.GetAgentCustomerInfos(new JObject
+            var res = RestApi.GetAgentCustomerInfos(new JObject
             {
                 ["token"] = token,
             });
-            if (jArrayObject == null)
+            if (res == null)
             {
                 e.Result = "서버를 확인해 주세요.";
                 return;
@@ -88,7 +88,7 @@ namespace CyroTo.Page
 
 
             // A response without "memberInfos" ends with a message instead of an empty file.
-            var dataItems = (JArray)jArrayObject["memberInfos"];
+            var dataItems = (JArray)res["memberInfos"];
             if (dataItems == null)
             {
                 e.Result = "데이터를 확인해 주세요.";

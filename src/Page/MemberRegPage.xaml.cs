@@ -39,14 +39,14 @@ namespace CyroTo.Page
                 string token = ((MainWindow)Application.Current.MainWindow).mToken;
                 // 신규 고객 생성
                 string shop_cd = AppConfiguration.GetAppConfig("shopCd");
-                var jString = RestApi.AddTMember(new JObject
+                var res = RestApi.AddTMember(new JObject
                 {
                     ["hp"] = number.Replace("-", ""),
                     ["token"] = token,
                     ["joinType"] = "PC",
                     ["shop_cd"] = shop_cd
                 });
-                if (jString == null)
+                if (res == null)
                 {
                     MessageBox.Show("서버를 확인해 주세요.");
                     return;
@@ -62,7 +62,7 @@ namespace CyroTo.Page
                 TimerCounter = 5;
                 timer.Start();
                 dlg.Visibility = Visibility.Visible;
-                if (jString["resultCd"].ToString().Equals("0000"))
+                if (res["resultCd"].ToString().Equals("0000"))
                 {
                     dlg.setMessage("성공", "회원가입을", "성공하였습니다.");
                     // Any result code other than "0000" is reported as an existing member.

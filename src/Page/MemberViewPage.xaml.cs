@@ -308,14 +308,14 @@ namespace CyroTo.Page
 
         }
 
-        private void StampSaveCancelAction(string confno)
+        private void StampSaveCancelAction(string orderNo)
         {
             string shopCd = AppConfiguration.GetAppConfig("shopCd");
 
             StampSaveCancelReq sscr = new StampSaveCancelReq();
 
             sscr.conf_no = "";
-            sscr.order_no = confno;
+            sscr.order_no = orderNo;
 
             string accessToken = (Application.Current.MainWindow as MainWindow).mToken;
 
@@ -355,7 +355,7 @@ namespace CyroTo.Page
                 string user_id = AppConfiguration.GetAppConfig("userid");
                 string shop_cd = AppConfiguration.GetAppConfig("shopCd");
 
-                JObject jarray = RestApi.UpdateMemberMemo(new JObject
+                JObject r = RestApi.UpdateMemberMemo(new JObject
                 {
                     ["hp"] = mMemberInfo.Cell,
                     ["memo"] = answer,
@@ -363,9 +363,9 @@ namespace CyroTo.Page
                     ["shop_cd"] = shop_cd
                 });
 
-                if( jarray != null)
+                if( r != null)
                 {
-                    if (jarray["resultCd"].ToString().Equals("0000"))
+                    if (r["resultCd"].ToString().Equals("0000"))
                     {
                         mMemberInfo.Memo = answer;
                         lbMemo.Content = answer;
