@@ -21,7 +21,7 @@ namespace CyroTo.Page
     {
         private string token = "";
 
-        System.Windows.Threading.DispatcherTimer timer = new System.Windows.Threading.DispatcherTimer();
+        DispatcherTimer timer = new DispatcherTimer();
 
         private string mUserId = "";
         private string mPw = "";
@@ -83,8 +83,8 @@ namespace CyroTo.Page
 
             User user = new User();
 
-            user.userId = tbId.Text.ToString();
-            user.password = tbPw.Password.ToString();
+            user.userId = tbId.Text;
+            user.password = tbPw.Password;
 
             JObject auth = RestApi.GetAuth(user);
 
@@ -101,7 +101,7 @@ namespace CyroTo.Page
             }
 
             token = auth["token"].ToString();
-            (Application.Current.MainWindow as MainWindow).mToken = auth["token"].ToString();
+            (Application.Current.MainWindow as MainWindow).mToken = token;
 
             if (string.IsNullOrEmpty(token))
             {

@@ -61,7 +61,7 @@ namespace CyroTo.Page
                 // not touch the main window.
                 string token = ((MainWindow)Application.Current.MainWindow).mToken;
                 // 백그라운드 작업 시작
-                System.ComponentModel.BackgroundWorker worker = new System.ComponentModel.BackgroundWorker();
+                BackgroundWorker worker = new BackgroundWorker();
                 worker.DoWork += (s, args) => Worker_DoWork(s, args, token); 
                 worker.RunWorkerCompleted += Worker_RunWorkerCompleted;
                 worker.RunWorkerAsync();
@@ -73,7 +73,7 @@ namespace CyroTo.Page
         /// Runs on a background thread: Excel automation and the REST call stay off the UI thread,
         /// and any UI read has to go through the Dispatcher.
         /// </summary>
-        private void Worker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e, string token)
+        private void Worker_DoWork(object sender, DoWorkEventArgs e, string token)
         {
             
             var res = RestApi.GetAgentCustomerInfos(new JObject
@@ -117,7 +117,7 @@ namespace CyroTo.Page
                 string shopNameText = string.Empty;
                 // The TextBlock belongs to the UI thread, so its text is read through
                 // Dispatcher.Invoke before the loop.
-                this.Dispatcher.Invoke(() => shopNameText = this.shopName.Text.ToString());
+                this.Dispatcher.Invoke(() => shopNameText = this.shopName.Text);
 
                 foreach (var item in dataItems)
                 {
@@ -155,7 +155,7 @@ namespace CyroTo.Page
 
         }
 
-        private void Worker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Every DoWork path that ends sets Result to a message string; a failed run leaves its
             // exception in Error instead. Either is shown on the UI thread.

@@ -32,7 +32,7 @@ namespace CyroTo.Page
 
         private void btnAddMember_Click(object sender, RoutedEventArgs e)
         {
-            string number = numpad.tbNumber.Text.ToString();
+            string number = numpad.tbNumber.Text;
             // Needs at least 11 characters, dashes included; shorter input does nothing.
             if (number.Length >= 11)
             {
@@ -92,7 +92,7 @@ namespace CyroTo.Page
                     string token = ((MainWindow)Application.Current.MainWindow).mToken;
                     JArray jArrayObject = (JArray)RestApi.SearchMember(new JObject
                     {
-                        ["hp"] = numpad.tbNumber.Text.ToString().Replace("-",""),
+                        ["hp"] = numpad.tbNumber.Text.Replace("-",""),
                         ["token"] = token
                     })?["memberInfos"];
 
@@ -130,7 +130,7 @@ namespace CyroTo.Page
                 string token = ((MainWindow)Application.Current.MainWindow).mToken;
                 JArray jArrayObject = (JArray)RestApi.SearchMember(new JObject
                 {
-                    ["hp"] = numpad.tbNumber.Text.ToString().Replace("-", ""),
+                    ["hp"] = numpad.tbNumber.Text.Replace("-", ""),
                     ["token"] = token
                 })?["memberInfos"];
 

@@ -40,7 +40,7 @@ namespace CyroTo.Page
         {
             lbInfo.Content = "";
 
-            string tel = numpad.tbNumber.Text.ToString();
+            string tel = numpad.tbNumber.Text;
 
             if (tel.Length < 4)
             {

@@ -269,7 +269,7 @@ namespace CyroTo.Page
             if (r["resultCd"].ToString().Equals("0000"))
             {
                 GetMemberInfo(mMemberInfo);
-                MessageBox.Show($"쿠폰 사용 완료되었습니다."); 
+                MessageBox.Show("쿠폰 사용 완료되었습니다."); 
             }
             else
             {
@@ -280,8 +280,6 @@ namespace CyroTo.Page
 
         private void CouponUseCancelAction(string confno)
         {
-            string shopCd = AppConfiguration.GetAppConfig("shopCd");
-
             StampSaveCancelReq sscr = new StampSaveCancelReq();
 
             sscr.conf_no = confno;
@@ -310,8 +308,6 @@ namespace CyroTo.Page
 
         private void StampSaveCancelAction(string orderNo)
         {
-            string shopCd = AppConfiguration.GetAppConfig("shopCd");
-
             StampSaveCancelReq sscr = new StampSaveCancelReq();
 
             sscr.conf_no = "";
@@ -352,7 +348,6 @@ namespace CyroTo.Page
                 string answer = ci.Answer;
 
                 string accessToken = (Application.Current.MainWindow as MainWindow).mToken;
-                string user_id = AppConfiguration.GetAppConfig("userid");
                 string shop_cd = AppConfiguration.GetAppConfig("shopCd");
 
                 JObject r = RestApi.UpdateMemberMemo(new JObject

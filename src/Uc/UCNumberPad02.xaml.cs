@@ -81,7 +81,7 @@ namespace CyroTo.Uc
         /// Only Return is handled; other keys go straight into the text box and are not copied into
         /// sb.
         /// </summary>
-        private void OnKeyDownHandler(object sender, System.Windows.Input.KeyEventArgs e)
+        private void OnKeyDownHandler(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Return && this.KEnterAction != null)
             {
