@@ -233,7 +233,7 @@ namespace CyroTo.Page
             ssd.branch_id = shopCd;
             ssd.pos_no = "0001";
 
-            string orderNo = string.Format("O{0}{1}{2}", shopCd, "0001", DateTime.Now.ToString("yyyyMMddHHmmss"));
+            string orderNo = string.Format("O{0}{1}{2}", shopCd, ssd.pos_no, DateTime.Now.ToString("yyyyMMddHHmmss"));
 
             ssd.order_no = orderNo;
             ssd.conf_no = "";

@@ -57,7 +57,7 @@ namespace CyroTo.Uc
             // Order number is "O" + shop code + "0001" + local time to the second, e.g. shop "123"
             // at 14:05:09 on a given day gives "O1230001yyyyMMdd140509"; two saves in the same
             // second get the same number.
-            string orderNo = string.Format("O{0}{1}{2}", shopCd, "0001", DateTime.Now.ToString("yyyyMMddHHmmss"));
+            string orderNo = string.Format("O{0}{1}{2}", shopCd, req.pos_no, DateTime.Now.ToString("yyyyMMddHHmmss"));
             req.order_no = orderNo;
             req.conf_no = "";
             req.barcode_no = "";
